@@ -20,6 +20,8 @@ public class AppManager : MonoSingleton<AppManager> {
 	public int TargetFrameRate = 60;	//set main targetframe rate
 
 	public bool DetectInternetSpeed = true;		//do you want to detect internet speed? (info: it adds the video gui if connected in the beggining of the app)
+
+	public string PingAddress = "74.125.79.99";		//address pinged to check the internet speed
 	
 	public bool EditorDebugLog = true;			//enable log in editor instance
 	public bool BuildDebugLog = true;			//enable log in release build (bad performance)
@@ -122,7 +124,7 @@ public class AppManager : MonoSingleton<AppManager> {
 
 		float pingTime = 0;
 
-		Ping testPing = new Ping("74.125.79.99");
+		Ping testPing = new Ping(PingAddress);
 		while(!testPing.isDone) 
         {
 			// Sums frame times until the ping finishes, so the result is in seconds and rounded to
@@ -224,7 +226,7 @@ public class AppManager : MonoSingleton<AppManager> {
 		int x = Screen.width;
 		int y = Screen.height;
 		
-		float complexity = (x * y + 120000) * 0;
+		float complexity = (x * y + 120000) * (30f / 1000000f);
 
 		//quality profiles equation to detect perfomance level
 		int[] equations = new int[6];	

@@ -308,8 +308,8 @@ public class CityPointManager : MonoSingleton<CityPointManager> {
 			_fadeTransition = false;
 			
 			//destroy screenshot texture
-			_screenshot = null;
 			UnityEngine.Object.Destroy(_screenshot);
+			_screenshot = null;
 		}
 	}
 }

@@ -90,8 +90,8 @@ public class ViewPointManager : MonoBehaviour {
 		LockedIcon.enabled = locked;
 
 
-		// The popup fades in only on a change from locked to unlocked.
-		if(locked != _locked && !locked) 
+		// The popup fades in only on a change from unlocked to locked.
+		if(locked != _locked && locked) 
         {
 
 			TouchPopupFade.FadeIn();
