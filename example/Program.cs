@@ -30,8 +30,9 @@ public static class Program
 		string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return;
 		Console.WriteLine("> " + line);
-		GameObject target = words.Length > 1 && words[0] != "wait" && words[0] != "key" ? Engine.Find(words[1]) : null;
-		if (words.Length > 1 && target == null && words[0] != "wait" && words[0] != "key")
+		bool named = words[0] == "click" || words[0] == "toggle" || words[0] == "show";
+		GameObject target = named ? Engine.Find(words[1]) : null;
+		if (named && target == null)
 		{
 			Console.WriteLine("no object " + words[1]);
 			return;

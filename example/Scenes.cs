@@ -147,6 +147,20 @@ public static class Scenes
 		return location;
 	}
 
+	private static void CityPointMarker(string scene, int index)
+	{
+		CityPointMarker cityPoint = Make<CityPointMarker>("CityPointMarker");
+		cityPoint.CityPoint = new SceneList { SceneName = scene, SceneIndex = index };
+		cityPoint.MarkerLocationRef = Marker(cityPoint, new Vector3(0, 0, 50));
+	}
+
+	private static void VideoMarker(string id, Vector3 position)
+	{
+		VideoMarker videoMarker = Make<VideoMarker>("VideoMarker");
+		videoMarker.MarkerId = id;
+		Marker(videoMarker, position);
+	}
+
 	private static void TempleMount()
 	{
 		Player();
@@ -175,17 +189,13 @@ public static class Scenes
 		InteractiveCloth cloth = Make<InteractiveCloth>("Cloth");
 		cloth.ClothRef = cloth.gameObject.AddComponent<Cloth>();
 
-		CityPointMarker cityPoint = Make<CityPointMarker>("CityPointMarker");
-		cityPoint.CityPoint = new SceneList { SceneName = "CityPoint1", SceneIndex = 4 };
-		cityPoint.MarkerLocationRef = Marker(cityPoint, new Vector3(0, 0, 50));
+		CityPointMarker("CityPoint1", 4);
 
 		InfoMarker infoMarker = Make<InfoMarker>("InfoMarker");
 		infoMarker.MarkerId = "info1";
 		Marker(infoMarker, new Vector3(50, 0, 0));
 
-		VideoMarker videoMarker = Make<VideoMarker>("VideoMarker");
-		videoMarker.MarkerId = "1";
-		Marker(videoMarker, new Vector3(0, 0, -50));
+		VideoMarker("1", new Vector3(0, 0, -50));
 		Make<Collider>("Wall").bounds = new Bounds(new Vector3(0, 0, -25), new Vector3(10, 10, 1));
 
 		Make<PlatformEnabled>("PlatformEnabled").Settings = new[] {
@@ -198,12 +208,8 @@ public static class Scenes
 	{
 		Player();
 
-		CityPointMarker cityPoint = Make<CityPointMarker>("CityPointMarker");
-		cityPoint.CityPoint = new SceneList { SceneName = "TempleMount", SceneIndex = 2 };
-		cityPoint.MarkerLocationRef = Marker(cityPoint, new Vector3(0, 0, 50));
+		CityPointMarker("TempleMount", 2);
 
-		VideoMarker videoMarker = Make<VideoMarker>("VideoMarker");
-		videoMarker.MarkerId = "2";
-		Marker(videoMarker, new Vector3(50, 0, 0));
+		VideoMarker("2", new Vector3(50, 0, 0));
 	}
 }

@@ -69,7 +69,7 @@ namespace UnityEngine
 		//sends a message to every behaviour of every live object
 		public static void SendToAll(string message, object value = null)
 		{
-			foreach (MonoBehaviour b in Behaviours(false)) Call(b, message, value);
+			foreach (MonoBehaviour b in Behaviours()) if (b.gameObject.activeSelf) Call(b, message, value);
 		}
 
 		public static void Quit()
@@ -96,20 +96,20 @@ namespace UnityEngine
 			_loads.Clear();
 			foreach (Load load in loads) BuildScene(load);
 
-			foreach (MonoBehaviour b in Behaviours(true))
+			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (b.started || !IsLive(b)) continue;
 				b.started = true;
 				Call(b, "Start");
 			}
-			foreach (MonoBehaviour b in Behaviours(true)) if (b.started && IsLive(b)) Call(b, "FixedUpdate");
-			foreach (MonoBehaviour b in Behaviours(true)) if (b.started && IsLive(b)) Call(b, "Update");
+			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "FixedUpdate");
+			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "Update");
 			RunRoutines(false);
 
 			foreach (GameObject go in Objects.ToArray())
 				foreach (Component c in go.components.ToArray())
 					if (c is Renderer && ((Renderer)c).isVisible && IsLive((Renderer)c)) go.SendMessage("OnWillRenderObject");
-			foreach (MonoBehaviour b in Behaviours(true)) if (b.started && IsLive(b)) Call(b, "OnGUI");
+			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "OnGUI");
 			RunRoutines(true);
 
 			Object[] queue = _destroyQueue.ToArray();
@@ -127,12 +127,12 @@ namespace UnityEngine
 			return !b.destroyed && b.gameObject.activeSelf && !b.gameObject.destroyed && b.enabled;
 		}
 
-		private static List<MonoBehaviour> Behaviours(bool awokenOnly)
+		private static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in Objects.ToArray())
 				foreach (Component c in go.components)
-					if (c is MonoBehaviour && !c.destroyed && (c.awoken || !awokenOnly)) list.Add((MonoBehaviour)c);
+					if (c is MonoBehaviour && !c.destroyed && c.awoken) list.Add((MonoBehaviour)c);
 			return list;
 		}
 
