@@ -62,7 +62,7 @@ namespace UnityEngine
 		{
 			GameObject found = null;
 			foreach (GameObject go in Objects)
-				if (go.name == name && !go.destroyed && (found == null || go.activeSelf && !found.activeSelf)) found = go;
+				if (go.name == name && (found == null || go.activeSelf && !found.activeSelf)) found = go;
 			return found;
 		}
 
@@ -102,14 +102,14 @@ namespace UnityEngine
 				b.started = true;
 				Call(b, "Start");
 			}
-			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "FixedUpdate");
-			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "Update");
+			SendToStarted("FixedUpdate");
+			SendToStarted("Update");
 			RunRoutines(false);
 
 			foreach (GameObject go in Objects.ToArray())
 				foreach (Component c in go.components.ToArray())
 					if (c is Renderer && ((Renderer)c).isVisible && IsLive((Renderer)c)) go.SendMessage("OnWillRenderObject");
-			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, "OnGUI");
+			SendToStarted("OnGUI");
 			RunRoutines(true);
 
 			Object[] queue = _destroyQueue.ToArray();
@@ -124,7 +124,12 @@ namespace UnityEngine
 
 		private static bool IsLive(Behaviour b)
 		{
-			return !b.destroyed && b.gameObject.activeSelf && !b.gameObject.destroyed && b.enabled;
+			return !b.destroyed && b.gameObject.activeSelf && b.enabled;
+		}
+
+		private static void SendToStarted(string message)
+		{
+			foreach (MonoBehaviour b in Behaviours()) if (b.started && IsLive(b)) Call(b, message);
 		}
 
 		private static List<MonoBehaviour> Behaviours()

@@ -42,7 +42,7 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (GameObject go in Engine.Objects)
-				if (go.activeSelf && !go.destroyed)
+				if (go.activeSelf)
 					foreach (Component c in go.components)
 						if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			return null;
