@@ -47,9 +47,9 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
 
     protected virtual void Awake()
     {
-        // _created is never cleared, so after the instance is destroyed a new one also destroys
-        // itself.
-        if (_created == false)
+        // An instance found by an early Instance read keeps its place, and a destroyed instance
+        // equals null, so the next scene's instance takes over.
+        if (_instance == null || _instance == this)
         {
             AssignInstance();
         }

@@ -277,5 +277,20 @@ public class RuleTests
 		Engine.Play(0.1f);
 		Assert.True(made[0] != null && made[1] == null);
 		Assert.Same(made[0], VideoManager.Instance);
+
+		//one that is not kept: read before its Awake on the first load, rebuilt by the second
+		CityPointManager[] points = new CityPointManager[2];
+		int builds = 0;
+		Engine.AddScene("Reload", 10, () => {
+			points[builds] = new GameObject("CityPointManager").AddComponent<CityPointManager>();
+			if (builds++ == 0) Assert.Same(points[0], CityPointManager.Instance);
+		});
+		for (int i = 0; i < 2; i++)
+		{
+			Engine.LoadScene("Reload", UnityEngine.SceneManagement.LoadSceneMode.Single);
+			Engine.Play(0.1f);
+			Assert.True(points[i] != null);
+			Assert.Same(points[i], CityPointManager.Instance);
+		}
 	}
 }
