@@ -142,8 +142,8 @@ public class CityPointManager : MonoSingleton<CityPointManager> {
 				_emptySceneLoading = false;
 				StartCoroutine(loadCityPointLevelAdditively());
 			}
-			//a citypoint was loaded so fade in the scene with screenshot texture
-			else 
+			//a citypoint was loaded so fade in the scene with screenshot texture (an additive load is faded in by its coroutine)
+			else if (mode != UnityEngine.SceneManagement.LoadSceneMode.Additive)
             {
 				fadeScreenIn();
 			}	

@@ -77,8 +77,8 @@ public class MenuManager : MonoBehaviour
 		bool firstRun = !AppManager.Instance.AppFirstLaunched;
 
 		VideoRenderer.enabled = false;
-		// The intro plays only in a player, on a launch that is not the first, and when
-		// EditorSkipVidIntro is off; otherwise the menu shows at once.
+		// The intro plays only in a player, on the menu's first showing since launch (AppFirstLaunched
+		// is not saved), and when EditorSkipVidIntro is off; otherwise the menu shows at once.
 		if (!firstRun && !Application.isEditor && !EditorSkipVidIntro)
 		{
 			MenuGrp.alpha = 0;

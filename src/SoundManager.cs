@@ -131,12 +131,12 @@ public class SoundManager : MonoSingleton<SoundManager>
                 // If sound does not have to loop, pre-despawn this spawned instance
                 if (!loop)
                 {
-                    // One-shot sounds are queued for despawn after clip.length seconds, measured
-                    // at pitch 1; another pitch changes the real play time.
+                    // One-shot sounds are queued for despawn once played through: clip.length
+                    // seconds at pitch 1, longer at a lower pitch.
                     if (autoPlay)
                     {
                         soundFX.PlayOneShot(clip);
-                        soundFXSpawnPool.Despawn(soundFX.gameObject.transform, clip.length);
+                        soundFXSpawnPool.Despawn(soundFX.gameObject.transform, clip.length / Mathf.Abs(pitch));
                     }
                 }
 

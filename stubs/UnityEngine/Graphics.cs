@@ -94,6 +94,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Lerp(float a, float b, float t) { return a + (b - a) * Math.Clamp(t, 0, 1); }
+
+		public static float Abs(float f) { return Math.Abs(f); }
 	}
 
 	public static class Random
