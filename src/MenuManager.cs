@@ -74,12 +74,12 @@ public class MenuManager : MonoBehaviour
 	{
 		VersionText.text = AppManager.Instance.Version.ToString("F2");
 
-		bool firstRun = !AppManager.Instance.AppFirstLaunched;
+		bool launchedBefore = !AppManager.Instance.AppFirstLaunched;
 
 		VideoRenderer.enabled = false;
 		// The intro plays only in a player, on the menu's first showing since launch (AppFirstLaunched
 		// is not saved), and when EditorSkipVidIntro is off; otherwise the menu shows at once.
-		if (!firstRun && !Application.isEditor && !EditorSkipVidIntro)
+		if (!launchedBefore && !Application.isEditor && !EditorSkipVidIntro)
 		{
 			MenuGrp.alpha = 0;
 			TempleImageGrpRef.alpha = 0;
