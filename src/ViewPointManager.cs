@@ -85,7 +85,7 @@ public class ViewPointManager : MonoBehaviour {
 
 
 		// The view counts as locked only when both moving and rotating are off.
-		bool locked = (!viewPoint.CanMove && !viewPoint.CanRotate) ? true : false;
+		bool locked = !viewPoint.CanMove && !viewPoint.CanRotate;
 
 		LockedIcon.enabled = locked;
 
@@ -108,7 +108,7 @@ public class ViewPointManager : MonoBehaviour {
         {
 			IsOpened = true;
 
-			MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.ScrollOpenSound);
+			SoundManager.Instance.PlaySound(SoundManager.Instance.ScrollOpenSound);
 
 			PanelAnimator.SetBool("Opened", IsOpened);
 		}
@@ -119,7 +119,7 @@ public class ViewPointManager : MonoBehaviour {
 		if(IsOpened) {
 			IsOpened = false;
 
-			MonoSingleton<SoundManager>.Instance.PlaySound(MonoSingleton<SoundManager>.Instance.ScrollCloseSound);
+			SoundManager.Instance.PlaySound(SoundManager.Instance.ScrollCloseSound);
 
 			PanelAnimator.SetBool("Opened", IsOpened);
 		}
