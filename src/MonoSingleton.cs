@@ -11,7 +11,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
     /// <summary>
     /// Statics are per closed generic type, so each T keeps its own instance and flags.
     /// </summary>
-    private static bool _created = false;
     private static bool _persistent = false;
 
     private static T _instance;
@@ -29,8 +28,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
                     // Accessed before Awake, the instance is looked up in the scene; if none
                     // exists, the persistent case throws on _instance.gameObject.
                     _instance = FindObjectOfType(typeof(T)) as T;
-
-                    _created = true;
 
                     // Persistence is only known once an instance has run Awake with persistent
                     // set.
@@ -64,7 +61,6 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
     void AssignInstance()
     {
         _instance = GetComponent<T>();
-        _created = true;
 
         if (persistent)
         {
