@@ -20,7 +20,7 @@ public static class Scenes
 		return new GameObject(name).AddComponent<T>();
 	}
 
-	private static TextAsset Json(string file)
+	public static TextAsset Json(string file)
 	{
 		return new TextAsset(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Json", file)));
 	}

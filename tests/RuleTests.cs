@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.IO;
 using System.Reflection;
 using PathologicalGames;
 using UnityEngine;
@@ -19,11 +18,6 @@ public class RuleTests
 	private static object Call(object target, string method, params object[] args)
 	{
 		return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-	}
-
-	private static TextAsset Json(string file)
-	{
-		return new TextAsset(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, "Json", file)));
 	}
 
 	private static MediaItem[] Media(params string[] types)
@@ -129,8 +123,8 @@ public class RuleTests
 		EventManager.Instance.AddListener(onLoaded);
 		EventManager.Instance.AddListener(onPopup);
 		InfoManager info = Inactive<InfoManager>();
-		info.InterfaceJsonFile = Json("Interface.json");
-		info.VideoJsonFile = Json("Videos.json");
+		info.InterfaceJsonFile = Scenes.Json("Interface.json");
+		info.VideoJsonFile = Scenes.Json("Videos.json");
 		info.Start();
 		Assert.Equal(1, loaded);
 		Assert.Equal("City", info.GetGUIText("title1"));
