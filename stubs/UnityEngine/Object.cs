@@ -42,9 +42,10 @@ namespace UnityEngine
 		public static Object FindObjectOfType(Type type)
 		{
 			foreach (GameObject go in Engine.Objects)
-				if (go.activeSelf)
-					foreach (Component c in go.components)
-						if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			{
+				Component found = go.activeSelf ? go.GetComponent(type) : null;
+				if (found != null) return found;
+			}
 			return null;
 		}
 
